@@ -1,0 +1,23 @@
+namespace JalvoVio.Internal
+{
+    /// <summary>
+    /// Holds the one instance of T, made on first use.
+    /// </summary>
+    public static class Singleton<T> where T : class, new()
+    {
+        private static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new T();
+                }
+
+                return instance;
+            }
+        }
+    }
+}
